@@ -44,6 +44,11 @@ public abstract class Scene
 		return component;
 	}
 
+	protected static void Near (Vector3 expected, Vector3 actual, float tolerance = 0.01f)
+	{
+		Xunit.Assert.True (Vector3.Distance (expected, actual) < tolerance, "expected " + expected + ", got " + actual);
+	}
+
 	protected static void Run (float seconds, float frameTime = 0.02f)
 	{
 		for (int frame = 0; frame < Math.Round (seconds / frameTime); frame ++)
