@@ -43,8 +43,8 @@ public class PrefabLoader : MonoBehaviour
         if(randomize)
         {
             GameObject[] prefabs = Resources.LoadAll<GameObject>(resourcesPath);
-            // An empty folder makes this index throw before the null check runs.
-            loadedPrefab = prefabs[Random.Range(0, prefabs.Length)];
+            // An empty folder gives no prefab, which the check below reports.
+            loadedPrefab = prefabs.Length > 0 ? prefabs[Random.Range(0, prefabs.Length)] : null;
 
             if(!loadedPrefab)
             {
