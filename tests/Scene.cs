@@ -30,7 +30,7 @@ public abstract class Scene
 		GameObject go = new GameObject (name);
 		go.SetActive (false);
 		go.transform.parent = parent;
-		T component = go.AddComponent<T> ();
+		T component = go.GetComponent<T> () ?? go.AddComponent<T> ();
 		setup?.Invoke (component);
 		go.SetActive (true);
 		return component;
