@@ -63,14 +63,15 @@ public class StickyParticles : MonoBehaviour
 		// example, a rate of 100 and an interval of 4 gives 25 per second.
 		float reductionRate = startingEmissionRate/interval;
 		
-		// The loop also ends early when EnableEmissionAtRate sets stopReducingEmission. Either way
-		// the system is stopped on exit.
+		// The loop also ends early when EnableEmissionAtRate sets stopReducingEmission; the system is
+		// stopped only when the reduction ran to its end.
 		while( !stopReducingEmission && particleSystem.emissionRate > 1)
 		{
 			particleSystem.emissionRate -= reductionRate * Time.fixedDeltaTime;
 			yield return new WaitForFixedUpdate();
 		}
-		particleSystem.Stop();
+		if( !stopReducingEmission )
+			particleSystem.Stop();
 		isReducing = false;
 	}
 
@@ -80,8 +81,7 @@ public class StickyParticles : MonoBehaviour
 		// Values above 1 are capped to the full rate. Values at or below 0 are not clamped.
 		float rate = Mathf.Min(fractionOfFullRate, 1.0f );
 
-		// Tells a running reduction coroutine to exit. That coroutine still calls Stop() on its
-		// next step, after Play() below.
+		// Tells a running reduction coroutine to exit without stopping the system.
 		stopReducingEmission = true;
 		particleSystem.emissionRate = startingEmissionRate * rate;
 		particleSystem.startSpeed = startingSpeed * rate;
@@ -124,8 +124,8 @@ public class StickyParticles : MonoBehaviour
 				stickerGameObject.transform.forward = -collisionEvents[i].normal;
 			}
 
-			// The random range is based on the pooled object's current scale, so reused objects
-			// drift in scale across spawns, from half to double each time.
+			// The pool hands the object back at the prefab's scale, so the range is half to double
+			// the prefab's size each time.
 			float newScaleX = Random.Range(stickerGameObject.transform.localScale.x/2, stickerGameObject.transform.localScale.x * 2 );
 			float newScaleY = Random.Range(stickerGameObject.transform.localScale.y/2, stickerGameObject.transform.localScale.y * 2 );
 			if(scaleEvenly)
