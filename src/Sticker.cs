@@ -236,7 +236,7 @@ public static class Sticker
 			XDocument xmldoc = XDocument.Load(reader);		
 			// load stickers
 			// loop from previously saved PlayerPrefs
-			var stickerNodes = xmldoc.Descendants();
+			var stickerNodes = xmldoc.Descendants("sticker");
 			if( stickerNodes == null )
 			{
 				Debug.Log ("Sticker file contains no stickers");
