@@ -35,8 +35,8 @@ public class XmlFileManager : MonoBehaviour
 	// returns how many nodes are in the document
 	public static int GetNodeCount(XDocument xmldoc, string prefix, string nodeName)
 	{
-		// Ignores prefix and nodeName and counts every element in the document.
-		var descendents = xmldoc.Descendants();
+		// Counts the elements named prefix + nodeName.
+		var descendents = xmldoc.Descendants(prefix + nodeName);
 		return descendents.Count<XElement>();
 	}
 	
