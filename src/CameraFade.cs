@@ -172,9 +172,8 @@ public class CameraFade : MonoBehaviour {
 				instance.fadeDelay = Time.realtimeSinceStartup + fadeDelay;
 			}
 			else {
-				// Only the parameter changes here; instance.fadeDelay keeps its last value, and
-				// that value is already past if it came from an earlier delay.
-				fadeDelay = -100.0f;
+				// A past time, so the fade starts at once even if an earlier delay is still pending.
+				instance.fadeDelay = -100.0f;
 			}
 
 			// Set the start and end points (only transparency changes)
