@@ -39,9 +39,7 @@ public abstract class Scene
 	/// <summary>Registers an object with T on it as a prefab under path.</summary>
 	protected static T Prefab<T> (string path, Action<T> setup = null) where T : Component
 	{
-		T component = Make (path.Split ('/').Last (), setup);
-		Host.RegisterAsset (path, component.gameObject);
-		return component;
+		return Make<T> (path.Split ('/').Last (), c => { setup?.Invoke (c); Host.RegisterAsset (path, c.gameObject); });
 	}
 
 	protected static void Near (Vector3 expected, Vector3 actual, float tolerance = 0.01f)
