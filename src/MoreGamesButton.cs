@@ -66,6 +66,7 @@ public class MoreGamesButton : MonoBehaviour
 	// handle button presses
 	void Update()
 	{
+		isHeld = moreGamesButton && moreGamesButton.IsHeld();
 		// ShowMoreGames is static, so other code can open the store link without this button.
 		if(moreGamesButton && moreGamesButton.IsTapped())
 		{
