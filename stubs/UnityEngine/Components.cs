@@ -104,10 +104,9 @@ namespace UnityEngine
 		}
 	}
 
-	// A box of the given size around center, in its object's space.
+	// A box of the given size around its object's origin, in its object's space.
 	public class Collider : Component
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		public Bounds bounds
@@ -116,7 +115,7 @@ namespace UnityEngine
 			{
 				Vector3 min = new Vector3 (float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
 				for (int corner = 0; corner < 8; corner ++) {
-					Vector3 local = center + Vector3.Scale (size / 2, new Vector3 ((corner & 1) * 2 - 1, (corner & 2) - 1, (corner & 4) / 2 - 1));
+					Vector3 local = Vector3.Scale (size / 2, new Vector3 ((corner & 1) * 2 - 1, (corner & 2) - 1, (corner & 4) / 2 - 1));
 					Vector3 p = transform.TransformPoint (local);
 					min = new Vector3 (Mathf.Min (min.x, p.x), Mathf.Min (min.y, p.y), Mathf.Min (min.z, p.z));
 					max = new Vector3 (Mathf.Max (max.x, p.x), Mathf.Max (max.y, p.y), Mathf.Max (max.z, p.z));
@@ -129,8 +128,8 @@ namespace UnityEngine
 		public bool Raycast (Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
 			hitInfo = new RaycastHit ();
-			Vector3 a = transform.InverseTransformPoint (ray.origin) - center;
-			Vector3 b = transform.InverseTransformPoint (ray.origin + ray.direction * maxDistance) - center;
+			Vector3 a = transform.InverseTransformPoint (ray.origin);
+			Vector3 b = transform.InverseTransformPoint (ray.origin + ray.direction * maxDistance);
 			float enter = 0, exit = 1;
 			float[] from = { a.x, a.y, a.z }, to = { b.x, b.y, b.z }, half = { size.x / 2, size.y / 2, size.z / 2 };
 			bool inside = true;
@@ -146,11 +145,7 @@ namespace UnityEngine
 				enter = Mathf.Max (enter, Mathf.Min (t1, t2));
 				exit = Mathf.Min (exit, Mathf.Max (t1, t2));
 			}
-			if (inside || enter > exit)
-				return false;
-			hitInfo.distance = enter * maxDistance;
-			hitInfo.point = ray.origin + ray.direction * hitInfo.distance;
-			return true;
+			return !inside && enter <= exit;
 		}
 	}
 

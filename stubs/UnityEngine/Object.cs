@@ -26,8 +26,7 @@ namespace UnityEngine
 
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation)
 		{
-			GameObject clone = Host.Clone ((GameObject)original, position, rotation);
-			return clone;
+			return Host.Clone ((GameObject)original, position, rotation);
 		}
 
 		public static void Destroy (Object obj, float t = 0) { Host.destroys.Add (new KeyValuePair<Object, double> (obj, Time.now + t)); }
