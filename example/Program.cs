@@ -20,22 +20,20 @@ static class Program
 				BuildProcedure ();
 		};
 		Application.LoadLevel ("CheckinScene");
-		Host.Frame ();
-		Frames (1);
+		Frames (51);
 		PrintPatient ();
 		Console.WriteLine ("Lives text: " + GameObject.Find ("Lives Text").GetComponent<TextMesh> ().text);
 		Console.WriteLine ("Edition unlocked: " + EditionManagerInterface.isUnlocked);
 
 		Console.WriteLine ("Tap NEXT");
 		CheckinManager.instance.anyUIButtonClick ("NEXT", null);
-		Host.Frame ();
-		Frames (0.1f);
+		Frames (6);
 		PrintPatient ();
 		walker.MoveForward (walker.waypointArray.Length - 1);
 		Vector3 position = walker.transform.position, lastWaypoint = walker.waypointArray.Last ().transform.position;
 		for (int frame = 1; frame <= 1500 && walker; frame ++) {
 			position = walker.transform.position;
-			Host.Frame (0.02f);
+			Frames (1);
 			if (frame % 50 == 0 && walker)
 				Console.WriteLine ("Walker at " + walker.transform.position + " after " + frame / 50 + " s");
 		}
@@ -43,9 +41,9 @@ static class Program
 		Console.WriteLine ("Edition unlocked: " + EditionManagerInterface.isUnlocked);
 	}
 
-	static void Frames (float seconds)
+	static void Frames (int count)
 	{
-		for (int frame = 0; frame < Math.Round (seconds / 0.02f); frame ++)
+		for (int frame = 0; frame < count; frame ++)
 			Host.Frame (0.02f);
 	}
 
@@ -55,6 +53,7 @@ static class Program
 			+ "; dirt patches shown: " + patient.dirtPatches.activeSelf);
 	}
 
+	// As a loaded level would: the object stays inactive while its fields are set.
 	static T Make<T> (string name, Action<T> setup = null) where T : Component
 	{
 		GameObject go = new GameObject (name);
@@ -66,34 +65,17 @@ static class Program
 		return component;
 	}
 
-	static GameObject Part (string name, Transform parent)
+	static GameObject Part (string name, Transform parent, bool withRenderer = true)
 	{
-		GameObject part = new GameObject (name);
-		part.transform.parent = parent;
-		part.AddComponent<Renderer> ();
+		GameObject part = new GameObject (name) { transform = { parent = parent } };
+		if (withRenderer)
+			part.AddComponent<Renderer> ();
 		return part;
 	}
 
 	static Texture2D[] Textures (string name, int count)
 	{
 		return Enumerable.Range (0, count).Select (index => new Texture2D (1, 1) { name = name + index }).ToArray ();
-	}
-
-	static void BuildPatient ()
-	{
-		patient = Make<Character> ("Patient", character =>
-		{
-			character.body = Textures ("body", 3);
-			character.dress = Textures ("dress", 4);
-			character.hair = Textures ("hair", 5);
-			character.eye = Textures ("eye", 3);
-			character.body_ = Part ("Body", character.transform);
-			character.dress_ = Part ("Dress", character.transform);
-			character.hair_ = Part ("Hair", character.transform);
-			character.eye_ = Part ("Eye", character.transform);
-			character.dirtPatches = new GameObject ("DirtPatches");
-			character.dirtPatches.transform.parent = character.transform;
-		});
 	}
 
 	static void BuildCheckin ()
@@ -105,6 +87,18 @@ static class Program
 		Make<LifeManager> ("LifeManager");
 		Make<IAPManager> ("IAPManager");
 		Make<EditionManager> ("EditionManager", edition => edition.unlockItemID = "FullEdition");
+	}
+
+	static void BuildPatient ()
+	{
+		patient = Make<Character> ("Patient", character =>
+		{
+			character.body = Textures ("body", 3); character.dress = Textures ("dress", 4);
+			character.hair = Textures ("hair", 5); character.eye = Textures ("eye", 3);
+			character.body_ = Part ("Body", character.transform); character.dress_ = Part ("Dress", character.transform);
+			character.hair_ = Part ("Hair", character.transform); character.eye_ = Part ("Eye", character.transform);
+			character.dirtPatches = Part ("DirtPatches", character.transform, false);
+		});
 	}
 
 	static void BuildProcedure ()
