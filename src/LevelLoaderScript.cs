@@ -14,8 +14,13 @@ public class LevelLoaderScript : MonoBehaviour
 
 	private int levelIndex;
 
+	// a later copy, such as the one in the check-in level on a second visit, gives way to the kept one
 	void Awake ()
 	{
+		if (instance != null && instance != this) {
+			Destroy (gameObject);
+			return;
+		}
 		instance = this;
 		DontDestroyOnLoad (gameObject);
 	}

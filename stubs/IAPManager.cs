@@ -7,9 +7,10 @@ public class IAPManager : MonoBehaviour
 {
 	private List<string> purchasedItems = new List<string> ();
 
-	// the store is ready as soon as it starts
+	// the store is ready as soon as it starts, and lives as long as the game
 	void Start ()
 	{
+		DontDestroyOnLoad (gameObject);
 		EditionManagerInterface.isIapInitialized = true;
 	}
 

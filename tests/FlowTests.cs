@@ -10,18 +10,22 @@ public class FlowTests : Scene
 	[Fact]
 	public void EditionStaysLockedUntilARecordedPurchase ()
 	{
+		GameObject locked = null, unlocked = null;
+		Host.onLevelLoad = level => { locked = new GameObject ("LockedEditionOverlay"); unlocked = new GameObject ("UnlockedEditionOverlay"); };
 		Application.LoadLevel ("TitleScene");
 		Run (0.02f);
-		GameObject locked = new GameObject ("LockedEditionOverlay"), unlocked = new GameObject ("UnlockedEditionOverlay");
 		IAPManager store = Make<IAPManager> ("store");
 		Make<EditionManager> ("edition", e => e.unlockItemID = "full");
 		Run (1);
 		Assert.False (EditionManagerInterface.isUnlocked);
 		Assert.True (locked.activeSelf && !unlocked.activeSelf);
+		Application.LoadLevel ("TitleScene");
+		Run (0.02f);
 		store.RecordPurchase ("full");
 		Run (10);
 		Assert.True (EditionManagerInterface.isUnlocked);
 		Assert.True (unlocked.activeSelf && !locked.activeSelf);
+		Assert.DoesNotContain ("iapManager is NULL", log.ToString ());
 	}
 
 	[Fact]
@@ -107,15 +111,24 @@ public class FlowTests : Scene
 	[Fact]
 	public void CheckinManagerLoadsProcedureOnNextAndTitleOnEscape ()
 	{
-		Make<LevelLoaderScript> ("loader", l => l.procedureLevelNames = new[] { "Ear" });
+		Host.onLevelLoad = level => { if (level == "CheckinScene") Make<LevelLoaderScript> ("loader", l => l.procedureLevelNames = new[] { "Ear", "Eye" }); };
+		Application.LoadLevel ("CheckinScene");
+		Run (0.02f);
 		CheckinManager checkin = Make<CheckinManager> ("checkin");
 		Run (0.02f);
 		checkin.anyUIButtonClick ("BACK", null);
 		Run (0.02f);
-		Assert.Equal (string.Empty, Application.loadedLevelName);
+		Assert.Equal ("CheckinScene", Application.loadedLevelName);
 		CheckinManager.instance.anyUIButtonClick ("NEXT", null);
 		Run (0.02f);
 		Assert.Equal ("Ear", Application.loadedLevelName);
+		LevelLoaderScript.instance.SetLevelData (1);
+		Application.LoadLevel ("CheckinScene");
+		Run (0.02f);
+		Make<CheckinManager> ("checkin").anyUIButtonClick ("NEXT", null);
+		Run (0.02f);
+		Assert.Equal ("Eye", Application.loadedLevelName);
+		Assert.Single (UnityEngine.Object.FindObjectsOfType<LevelLoaderScript> ());
 		Make<CheckinManager> ("checkin");
 		Host.PressKey (KeyCode.Escape);
 		Run (0.02f);
@@ -145,6 +158,7 @@ public class FlowTests : Scene
 		Assert.Same (first.gameObject, LevelLoaderScript.instance.character);
 		Application.LoadLevel ("Exam");
 		Run (0.02f);
+		Make<LevelLoaderScript> ("loader");
 		Character later = Patient ();
 		Run (0.02f);
 		Assert.Same (body, later.body_.renderer.material.mainTexture);
