@@ -158,7 +158,10 @@ public class CameraFade : MonoBehaviour {
 		
 		//Set only the transparency
 		if(fadeDuration <= 0.0f) {
+			// the colour is the finished fade's target at once, so it holds and no earlier callback runs again
+			instance.targetScreenOverlayColor = newScreenOverlayColor;
 			SetScreenOverlayColor(newScreenOverlayColor);
+			hasFinishedFade = true;
 		} else {
 			// record the callback
 			if(OnFadeFinish != null) {

@@ -19,6 +19,11 @@ public class FadeTests : Scene
 		Assert.True (finished);
 		Assert.Equal (0, Alpha);
 		Assert.Empty (Host.guiDrawn);
+		finished = false;
+		CameraFade.StartAlphaFade (new Color (0, 0, 0, 0.6f), true, 0);
+		Run (1);
+		Assert.Equal (0.6f, Alpha, 3);
+		Assert.False (finished);
 	}
 
 	[Fact]
