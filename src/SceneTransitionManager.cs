@@ -6,19 +6,16 @@ using UnityEngine;
 public static class SceneTransitionManager
 {
 	const float FadeDuration = 1.0f;
-	static bool isFading;
+	static GameObject fadeMarker;
 
-	// calls made while the fade runs are ignored
+	// calls made while the fade runs, or after it until the level loads, are ignored: the marker is
+	// an object of this level, so the load ends it
 	public static void StartFadeToNextScreen (string levelName)
 	{
-		if (isFading)
+		if (fadeMarker)
 			return;
 
-		isFading = true;
-		CameraFade.StartAlphaFade (Color.black, false, FadeDuration, 0, () =>
-		{
-			isFading = false;
-			Application.LoadLevel (levelName);
-		});
+		fadeMarker = new GameObject ("SceneTransition");
+		CameraFade.StartAlphaFade (Color.black, false, FadeDuration, 0, () => Application.LoadLevel (levelName));
 	}
 }

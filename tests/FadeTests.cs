@@ -167,6 +167,14 @@ public class FadeTests : Scene
 		Assert.Equal ("Hi doctor", Said (1));
 		Run (3);
 		Assert.Equal ("Exam", Application.loadedLevelName);
+		foreach (float frameTime in new[] { 1 / 50f, 1 / 30f, 1 / 20f }) {
+			Host.Reset ();
+			List<string> loaded = new List<string> ();
+			Host.onLevelLoad = level => { loaded.Add (level); if (level == "Ward") Dialog (false).nextSceneToLoad = "Home"; };
+			Dialog (false).nextSceneToLoad = "Ward";
+			Run (20, frameTime);
+			Assert.Equal (new[] { "Ward", "Home" }, loaded);
+		}
 	}
 
 	[Fact]
