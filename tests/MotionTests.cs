@@ -118,8 +118,8 @@ public class MotionTests : Scene
 		walker.MoveForward (1);
 		float nearestToFirst = 100;
 		for (int frame = 0; frame < 500 && walker; frame ++) {
-			Host.Frame ();
 			nearestToFirst = Mathf.Min (nearestToFirst, Vector3.Distance (walker.transform.position, new Vector3 (0, 4, 0)));
+			Host.Frame ();
 		}
 		Assert.True (nearestToFirst <= 1);
 		Assert.Equal ("PickupScene", Application.loadedLevelName);

@@ -278,7 +278,7 @@ namespace UnityEngine
 			string level = Application.levelToLoad;
 			Application.levelToLoad = null;
 			foreach (GameObject go in objects.ToArray ())
-				if (!go.transform.root.gameObject.keep)
+				if (!go.destroyed && !go.transform.root.gameObject.keep)
 					DestroyNow (go);
 			Application.loadedLevelName = level;
 			if (!Application.levels.Contains (level))

@@ -126,7 +126,14 @@ namespace UnityEngine
 			Host.objects.Add (this);
 		}
 
-		public Transform transform { get; private set; }
+		Transform ownTransform;
+
+		// A destroyed object's members throw, as in the engine.
+		public Transform transform
+		{
+			get { if (destroyed) throw new NullReferenceException ("The GameObject '" + name + "' has been destroyed but is still accessed."); return ownTransform; }
+			private set { ownTransform = value; }
+		}
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy
