@@ -260,7 +260,11 @@ public class PrefabSpawnManager : MonoBehaviour
         
         for(int i = 0; i < spawnCount; i++)
         {
-            // This assumes DoSpawn created every copy; a destroyed copy makes this line throw.
+            // A destroyed copy is skipped, so the rest of the group still wraps.
+            if(!spawnedObjectsArray[i])
+            {
+                continue;
+            }
             Vector3 currentPosition = spawnedObjectsArray[i].transform.position;
 
             // The copy jumps to the opposite edge and not by the box width, so any overshoot past

@@ -53,6 +53,10 @@ public class SpawnTests : Scene
 		spawned [0].position = new Vector3 (16, 0, -3);
 		Run (0.02f);
 		Assert.Equal (new Vector3 (5, 0, 2), spawned [0].position);
+		Object.Destroy (spawned [0].gameObject);
+		spawned [1].position = new Vector3 (16, 0, 0);
+		Run (0.04f);
+		Assert.Equal (5, spawned [1].position.x);
 		PrefabSpawnManager empty = Make<PrefabSpawnManager> ("none", m => m.spawnCount = 2);
 		Run (0.04f);
 		Assert.Equal (0, empty.transform.childCount);
