@@ -64,8 +64,8 @@ public class CameraFade : MonoBehaviour {
 			SetScreenOverlayColor(instance.targetScreenOverlayColor);
 		}
 		else 
-		if (!hasFinishedFade  &&  Time.realtimeSinceStartup > instance.fadeDelay) {
-			// color change for this frame
+		if (!hasFinishedFade  &&  Time.realtimeSinceStartup > instance.fadeDelay  &&  Event.current.type == EventType.Repaint) {
+			// color change for this frame, in its one repaint pass
 			Color deltaTime = instance.deltaColor * Time.deltaTime;
 			//test for finish fading
 			if (Mathf.Abs(instance.currentScreenOverlayColor.a - instance.targetScreenOverlayColor.a) < Mathf.Abs(deltaTime.a)) {

@@ -128,9 +128,9 @@ public class ButtonTests : Scene
 		Assert.Equal (0, Time.timeScale);
 		Host.SetMouse (Vector3.zero, false);
 		Run (0.6f);
+		Assert.Equal ("tap to continue", Host.guiDrawn.Single ().text);
 		Press (512, 384);
 		Run (0.02f);
-		Assert.Equal ("tap to continue", Host.guiDrawn.Single ().text);
 		Assert.False (PauseManager.IsPaused);
 		Assert.Equal (0.5f, Time.timeScale);
 	}

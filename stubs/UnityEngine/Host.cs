@@ -63,8 +63,13 @@ namespace UnityEngine
 			Send ("Update");
 			Resume (c => !(c.routine.Current is YieldInstruction) || c.routine.Current is WaitForSeconds && Time.now >= c.resumeAt - 1e-6);
 			Send ("LateUpdate");
-			GUI.drawn.Clear ();
-			Send ("OnGUI");
+			// OnGUI runs for a layout and then the event itself: a mouse-down in a frame where the button went down, then repaint.
+			foreach (EventType type in Input.mouseDown && !Input.mouseWasDown ? new[] { EventType.MouseDown, EventType.Repaint } : new[] { EventType.Repaint })
+				foreach (EventType pass in new[] { EventType.Layout, type }) {
+					Event.current.type = pass;
+					GUI.drawn.Clear ();
+					Send ("OnGUI");
+				}
 			Resume (c => c.routine.Current is WaitForEndOfFrame, true);
 			foreach (KeyValuePair<Object, double> due in destroys.Where (d => d.Value <= Time.now).ToList ()) {
 				destroys.Remove (due);

@@ -123,6 +123,15 @@ namespace UnityEngine
 		public GUIStyle label = new GUIStyle ();
 	}
 
+	public enum EventType { MouseDown = 0, Repaint = 7, Layout = 8 }
+
+	// The event that the running OnGUI pass handles.
+	public class Event
+	{
+		public static readonly Event current = new Event ();
+		public EventType type { get; internal set; }
+	}
+
 	// GUI rectangles have their origin at the top left of the screen.
 	public static class GUI
 	{
@@ -138,10 +147,10 @@ namespace UnityEngine
 		public static bool Button (Rect position, string text) { Label (position, text); return IsClicked (position); }
 		public static bool Button (Rect position, Texture image) { drawn.Add ((position, null, image)); return IsClicked (position); }
 
-		// A click is the frame in which mouse button 0 goes down inside the rectangle.
+		// A click is the MouseDown pass of the frame in which mouse button 0 goes down inside the rectangle.
 		static bool IsClicked (Rect position)
 		{
-			return Input.mouseDown && !Input.mouseWasDown && position.Contains (new Vector2 (Input.mouse.x, Screen.height - Input.mouse.y));
+			return Event.current.type == EventType.MouseDown && position.Contains (new Vector2 (Input.mouse.x, Screen.height - Input.mouse.y));
 		}
 	}
 }
