@@ -66,16 +66,10 @@ public static class Sticker
 	private static bool SaveStickersRecursive(XmlDocument xmlDoc, XmlNode stickerListNode, Transform transform)
 	{
 		// Both a sticker's children and the sticker itself are written, so nested stickers are
-		// saved too. Children are written before their parent.
+		// saved too. A sticker is written before its children, so on load their parent exists.
 		bool foundAny = false;		// flag to set if a child sticker was saved
 		foreach( Transform child in transform )
 		{
-			// check if this child has a child with a sticker, append the sticker node onto stickerlist
-			if(SaveStickersRecursive(xmlDoc, stickerListNode, child))
-			{
-				foundAny = true;;
-			}
-			
 			// check if this child is a sticker itself, if so append the node to the XML
 			PooledGameObject pooledGameObject = child.gameObject.GetComponent<PooledGameObject>();
 			if( pooledGameObject )
@@ -114,6 +108,12 @@ public static class Sticker
 				
 				// append this child node onto the list of stickers
 				stickerListNode.AppendChild(stickerNode);
+			}
+
+			// check if this child has a child with a sticker, append the sticker node onto stickerlist
+			if(SaveStickersRecursive(xmlDoc, stickerListNode, child))
+			{
+				foundAny = true;;
 			}
 		}
 		return foundAny;

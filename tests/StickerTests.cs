@@ -82,6 +82,9 @@ public class StickerTests : Scene
 		star.transform.localPosition = new Vector3 (1, 2, 3);
 		star.transform.localEulerAngles = new Vector3 (0, 0, 45);
 		moon.transform.parent = body;
+		GameObject onStar = moons.GetNextObject ();
+		onStar.transform.parent = star.transform;
+		onStar.transform.localPosition = new Vector3 (0, 0, 1);
 		car.transform.position = new Vector3 (10, 0, 0);
 		car.transform.eulerAngles = new Vector3 (0, 90, 0);
 		Sticker.SaveStickers (car, "car");
@@ -91,8 +94,9 @@ public class StickerTests : Scene
 		Assert.Equal (0, Sticker.GetStickerCount (car));
 		Assert.Same (stars.transform, star.transform.parent);
 		Sticker.LoadStickers (car, "car");
-		Assert.Equal (2, Sticker.GetStickerCount (car));
+		Assert.Equal (3, Sticker.GetStickerCount (car));
 		Transform loaded = door.Find ("Star(Clone)");
+		Near (new Vector3 (0, 0, 1), loaded.Find ("Moon(Clone)").localPosition);
 		Near (new Vector3 (1, 2, 3), loaded.localPosition);
 		Near (new Vector3 (0, 0, 45), loaded.localEulerAngles);
 		Near (new Vector3 (2, 2, 2), loaded.localScale);
