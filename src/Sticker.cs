@@ -228,7 +228,7 @@ public static class Sticker
 		
 		if( showDebug)
 		{
-			Debug.Log ("\n-----BEGIN STICKER FILE -----\nstickerXmlString\n-----END STICKER FILE -----");
+			Debug.Log ("\n-----BEGIN STICKER FILE -----\n" + stickerXmlString + "\n-----END STICKER FILE -----");
 		}
 
 		using(StringReader reader = new StringReader(stickerXmlString))
