@@ -124,7 +124,8 @@ public class DialogController : MonoBehaviour {
 		//Increment to the next dialog
 		if (Time.time - startDelay > textDisplayStartTime + textDisplayDuration)
 		{
-			textDisplayStartTime = Time.time;
+			// counted from before the start delay, so the next line shows at once for its full duration
+			textDisplayStartTime = Time.time - startDelay;
 			currentDialog ++;
 		}
 	}

@@ -162,10 +162,10 @@ public class FadeTests : Scene
 		Assert.Equal ("Hello", Said (0));
 		Assert.Null (Said (1));
 		Assert.True (shown.activeSelf);
-		Run (2);
+		Run (1);
 		Assert.Null (Said (0));
 		Assert.Equal ("Hi doctor", Said (1));
-		Run (3);
+		Run (4);
 		Assert.Equal ("Exam", Application.loadedLevelName);
 		foreach (float frameTime in new[] { 1 / 50f, 1 / 30f, 1 / 20f }) {
 			Host.Reset ();
