@@ -58,7 +58,7 @@ public class DialogController : MonoBehaviour {
 			GameObject talkBubbleClone = Instantiate (talkBubble.gameObject) as GameObject;
 			talkBubbleClone.transform.position = c.position;
 			if (c.characterPrefab.collider)
-				talkBubbleClone.transform.position = c.position + new Vector3 (0, c.characterPrefab.collider.bounds.max.y, 0);
+				talkBubbleClone.transform.position = new Vector3 (c.position.x, c.characterPrefab.collider.bounds.max.y, c.position.z);
 			talkBubbleClone.transform.parent = c.characterPrefab.transform;
 			// The bubble is looked up later by this exact child name.
 			talkBubbleClone.name = "TalkBubble";
