@@ -163,12 +163,8 @@ public class CameraFade : MonoBehaviour {
 			SetScreenOverlayColor(newScreenOverlayColor);
 			hasFinishedFade = true;
 		} else {
-			// record the callback
-			if(OnFadeFinish != null) {
-				// A null argument keeps the callback from the previous fade rather than clearing
-				// it.
-				instance.onFadeFinish = OnFadeFinish;
-			}
+			// record the callback; a null argument clears the previous fade's
+			instance.onFadeFinish = OnFadeFinish;
 			
 			//Set the fade delay
 			if(fadeDelay > 0.0f) {

@@ -23,6 +23,8 @@ public class FadeTests : Scene
 		CameraFade.StartAlphaFade (new Color (0, 0, 0, 0.6f), true, 0);
 		Run (1);
 		Assert.Equal (0.6f, Alpha, 3);
+		CameraFade.StartAlphaFade (Color.black, true, 0.2f);
+		Run (0.4f);
 		Assert.False (finished);
 	}
 
