@@ -113,9 +113,9 @@ public class ButtonIn3D : MonoBehaviour {
 			Touch t = Input.GetTouch (0);
 			fingerPosition = t.position;
 		}
-		// This depth uses the negated object z, unlike IsScreenPointInColliderXY; z is overwritten
-		// with the object's own z afterwards.
-		fingerPosition.z = - transform.position.z - inputCamera.transform.position.z;
+		// The depth is the camera-to-object distance along z, as in IsScreenPointInColliderXY; z is
+		// overwritten with the object's own z afterwards.
+		fingerPosition.z = transform.position.z - inputCamera.transform.position.z;
 		fingerPosition = inputCamera.ScreenToWorldPoint (fingerPosition);
 		fingerPosition.z = transform.position.z;
 		holdOffset = Vector3.zero;
@@ -185,7 +185,7 @@ public class ButtonIn3D : MonoBehaviour {
 				if (IsScreenPointInColliderXY (collider, Input.GetTouch (index).position) &&  !wasHeld)
 				{
 					holdOffset = Input.GetTouch (index).position;
-					holdOffset.z = -transform.position.z - inputCamera.transform.position.z;
+					holdOffset.z = transform.position.z - inputCamera.transform.position.z;
 					holdOffset = inputCamera.ScreenToWorldPoint(holdOffset);
 					holdOffset -= transform.position;
 					holdOffset.z = 0;
@@ -197,7 +197,7 @@ public class ButtonIn3D : MonoBehaviour {
 				if (index == wasHeldIndex  &&  wasHeld)
 				{
 					holdPosition = Input.GetTouch (index).position;
-					holdPosition.z = -transform.position.z - inputCamera.transform.position.z;
+					holdPosition.z = transform.position.z - inputCamera.transform.position.z;
 					holdPosition = inputCamera.ScreenToWorldPoint(holdPosition);
 					holdPosition.z = transform.position.z;
 					// Returns on the first matching touch, so later touches and the mouse are not
@@ -213,7 +213,7 @@ public class ButtonIn3D : MonoBehaviour {
 				if (IsScreenPointInColliderXY (collider, Input.mousePosition) &&  !wasHeld)
 				{
 					holdOffset = Input.mousePosition;
-					holdOffset.z = -transform.position.z - inputCamera.transform.position.z;
+					holdOffset.z = transform.position.z - inputCamera.transform.position.z;
 					holdOffset = inputCamera.ScreenToWorldPoint(holdOffset);
 					holdOffset -= transform.position;
 					holdOffset.z = 0;
@@ -225,7 +225,7 @@ public class ButtonIn3D : MonoBehaviour {
 				if (wasHeld)
 				{
 					holdPosition = Input.mousePosition;
-					holdPosition.z = -transform.position.z - inputCamera.transform.position.z;
+					holdPosition.z = transform.position.z - inputCamera.transform.position.z;
 					holdPosition = inputCamera.ScreenToWorldPoint(holdPosition);
 					holdPosition.z = transform.position.z;
 					return true;

@@ -70,6 +70,17 @@ public class ButtonTests : Scene
 		Assert.False (ButtonIn3D.IsInside (box, new Vector3 (-5, 7, 0)));
 		Assert.True (ButtonIn3D.IsWorldPointInColliderXY (box, new Vector3 (-4.2f, 4.2f, 50)));
 		Assert.False (ButtonIn3D.IsWorldPointInColliderXY (box, new Vector3 (-3.9f, 5, 0)));
+		Host.SetMouse (Vector3.zero, false);
+		Run (0.02f);
+		ButtonIn3D far = Button3D ("far", b => { b.isDragable = true; b.transform.position = new Vector3 (6, 0, 5); });
+		Press (140, 100);
+		Run (0.02f);
+		Press (160, 100);
+		Run (0.02f);
+		Near (new Vector3 (9, 0, 5), far.transform.position);
+		Press (120, 100);
+		far.PinToInput ();
+		Near (new Vector3 (3, 0, 5), far.transform.position);
 	}
 
 	static MoreGamesButton MoreGames (string model)
