@@ -43,7 +43,7 @@ public class CameraFollowSmooth : MonoBehaviour
 		if (z_targetHeight >= avoidHeight - avoidRange  && z_targetHeight <= avoidHeight + avoidRange)
 		{
 			//Okay, we may not be dynamic, but we are not in the middle, so we are either above or below
-			float top = avoidHeight + avoidRange/2f;
+			float top = avoidHeight;
 			if (z_targetHeight > top)
 			{
 				//Jump instantly - to steer clear of the avoid line
