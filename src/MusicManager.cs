@@ -187,8 +187,10 @@ public class MusicManager : MonoBehaviour
             return;
         }
 
-        // Otherwise, switch it to the one provided, and begin playback
-        musicAudio.Stop();   
+        // Otherwise, switch it to the one provided, and begin playback;
+        // the same clip, paused, resumes where it left off
+        if(musicAudio.clip != targetClip)
+            musicAudio.Stop();   
         musicAudio.clip = targetClip;
         musicAudio.loop = true;
         musicAudio.Play();
