@@ -168,7 +168,10 @@ public class LifeManager : MonoBehaviour
         else if ((delayText && delayText.activeSelf) ||
                  (gameOverOverlay && gameOverOverlay.transform.position.y == 0.0f))
         {
-            gameOverOverlay.GetComponent<MoveTo>().targetPosition.y = 18.0f;
+            if (gameOverOverlay)
+            {
+                gameOverOverlay.GetComponent<MoveTo>().targetPosition.y = 18.0f;
+            }
 
             if (delayText)
             {
