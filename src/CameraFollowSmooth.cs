@@ -36,29 +36,24 @@ public class CameraFollowSmooth : MonoBehaviour
 		
 		
 		//Calculate height for diving out und being tweaked
-		float z_targetHeight = target.position.y + hieghtFromTarget + positionOffset.y;
+		float wantedHeight = target.position.y + hieghtFromTarget + positionOffset.y;
 
-		//Manage z_targetHeight relative to the avoid range
+		//Manage wantedHeight relative to the avoid range
 		if (avoidRange != 0f)
-		if (z_targetHeight >= avoidHeight - avoidRange  && z_targetHeight <= avoidHeight + avoidRange)
+		if (wantedHeight >= avoidHeight - avoidRange  && wantedHeight <= avoidHeight + avoidRange)
 		{
 			//Okay, we may not be dynamic, but we are not in the middle, so we are either above or below
-			float top = avoidHeight;
-			if (z_targetHeight > top)
+			if (wantedHeight > avoidHeight)
 			{
 				//Jump instantly - to steer clear of the avoid line
-				z_targetHeight = avoidHeight + avoidRange;
+				wantedHeight = avoidHeight + avoidRange;
 			}
 			else
 			{
 				//Jump instantly - to steer clear of the avoid line
-				z_targetHeight = avoidHeight - avoidRange;
+				wantedHeight = avoidHeight - avoidRange;
 			}
 		}
-
-		//Finish verticle calculation
-		float wantedHeight = z_targetHeight;
-		
 
 		//Set the horizontal rotation od camera
 		if(followMode == FollowMode.OpenRotation)
@@ -119,7 +114,7 @@ public class CameraFollowSmooth : MonoBehaviour
 		{
 			//Specifically manage the location of current height now that we have a postion.
 			Vector3 v = transform.position;
-			v.y = z_targetHeight;
+			v.y = wantedHeight;
 			transform.position = v;
 		}
 		
