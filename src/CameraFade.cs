@@ -66,9 +66,9 @@ public class CameraFade : MonoBehaviour {
 		else 
 		if (!hasFinishedFade  &&  Time.realtimeSinceStartup > instance.fadeDelay  &&  Event.current.type == EventType.Repaint) {
 			// color change for this frame, in its one repaint pass
-			Color deltaTime = instance.deltaColor * Time.deltaTime;
+			Color frameColorChange = instance.deltaColor * Time.deltaTime;
 			//test for finish fading
-			if (Mathf.Abs(instance.currentScreenOverlayColor.a - instance.targetScreenOverlayColor.a) < Mathf.Abs(deltaTime.a)) {
+			if (Mathf.Abs(instance.currentScreenOverlayColor.a - instance.targetScreenOverlayColor.a) < Mathf.Abs(frameColorChange.a)) {
 				hasFinishedFade = true;
 			} else {
 				//Change the shade
