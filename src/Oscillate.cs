@@ -71,39 +71,39 @@ public class Oscillate : MonoBehaviour
     {	
         hasRun = true;
 
-        Vector3 eulerAngleVelocity;  
+        Vector3 newEulers;  
                 
         float currentTime = Time.time + timeOffset; 
         
         // Each angle is start plus sin(t times rate) times amount; amount 10 swings the angle 10
         // degrees either way.
-        eulerAngleVelocity.x = startingEulers.x+Mathf.Sin(currentTime * oscillationRate.x) * (oscillationAmount.x);  
-        eulerAngleVelocity.y = startingEulers.y+Mathf.Sin(currentTime * oscillationRate.y) * (oscillationAmount.y);  
-        eulerAngleVelocity.z = startingEulers.z+Mathf.Sin(currentTime * oscillationRate.z) * (oscillationAmount.z);  
+        newEulers.x = startingEulers.x+Mathf.Sin(currentTime * oscillationRate.x) * (oscillationAmount.x);  
+        newEulers.y = startingEulers.y+Mathf.Sin(currentTime * oscillationRate.y) * (oscillationAmount.y);  
+        newEulers.z = startingEulers.z+Mathf.Sin(currentTime * oscillationRate.z) * (oscillationAmount.z);  
         
-        transform.eulerAngles = eulerAngleVelocity;
+        transform.eulerAngles = newEulers;
         
-        Vector3 scaleVelocity;  
+        Vector3 newScale;  
         
         // Scale amount is a fraction of the starting scale. Amount 0.2 on scale 2 moves between
         // 1.6 and 2.4.
-        scaleVelocity.x = startingScale.x+startingScale.x*Mathf.Sin(currentTime * scaleRate.x) * (scaleAmount.x);  
-        scaleVelocity.y = startingScale.y+startingScale.y*Mathf.Sin(currentTime * scaleRate.y) * (scaleAmount.y);  
-        scaleVelocity.z = startingScale.z+startingScale.z*Mathf.Sin(currentTime * scaleRate.z) * (scaleAmount.z); 
+        newScale.x = startingScale.x+startingScale.x*Mathf.Sin(currentTime * scaleRate.x) * (scaleAmount.x);  
+        newScale.y = startingScale.y+startingScale.y*Mathf.Sin(currentTime * scaleRate.y) * (scaleAmount.y);  
+        newScale.z = startingScale.z+startingScale.z*Mathf.Sin(currentTime * scaleRate.z) * (scaleAmount.z); 
         
-        transform.localScale = scaleVelocity;
+        transform.localScale = newScale;
         
         // Position is only changed when some amount is positive, so a negative amount alone leaves
         // the position free.
         if(positionAmount.x > 0 || positionAmount.y > 0 || positionAmount.z > 0)
         {	
-            Vector3 positionVelocity;  //velocity to assign to the the velocity
+            Vector3 newPosition;
             
-            positionVelocity.x = startingPosition.x+Mathf.Sin(currentTime * positionRate.x) * (positionAmount.x);  
-            positionVelocity.y = startingPosition.y+Mathf.Sin(currentTime * positionRate.y) * (positionAmount.y);  
-            positionVelocity.z = startingPosition.z+Mathf.Sin(currentTime * positionRate.z) * (positionAmount.z);  
+            newPosition.x = startingPosition.x+Mathf.Sin(currentTime * positionRate.x) * (positionAmount.x);  
+            newPosition.y = startingPosition.y+Mathf.Sin(currentTime * positionRate.y) * (positionAmount.y);  
+            newPosition.z = startingPosition.z+Mathf.Sin(currentTime * positionRate.z) * (positionAmount.z);  
             
-            transform.position = positionVelocity;
+            transform.position = newPosition;
         }
     }
 
