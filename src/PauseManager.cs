@@ -30,11 +30,10 @@ public class PauseManager : MonoBehaviour
         pauseButton.gameObject.SetActive(false);
     }
 
-    void OnApplicationFocus(bool isLostFocus)
+    void OnApplicationFocus(bool hasFocus)
     {        
-        // The parameter is true when focus is gained, despite its name; Time.time > 0 skips the
-        // call at startup.
-        if(isLostFocus && Time.time > 0)
+        // Pauses when focus comes back; Time.time > 0 skips the call at startup.
+        if(hasFocus && Time.time > 0)
         { 
             DoPause();
         }
