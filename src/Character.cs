@@ -18,7 +18,7 @@ public class Character : MonoBehaviour
 
 	public GameObject dirtPatches;
 
-	private float sec,milli,blink;
+	private float blinkTicks,tickTime,blink;
 	public GameObject sceneObject;
 
 	public static Character instance;
@@ -43,18 +43,18 @@ public class Character : MonoBehaviour
 						
 			// The integer Random.Range excludes the max, so the index is 0..Length-1; an empty
 			// array throws.
-			int index = Random.Range (0, body.Length);
-			body_.renderer.material.mainTexture = body [index];	
+			int bodyIndex = Random.Range (0, body.Length);
+			body_.renderer.material.mainTexture = body [bodyIndex];	
 		
 			GameProperties.body = body_.renderer.material.mainTexture;
 
-			int index1 = Random.Range (0, dress.Length);
-			dress_.renderer.material.mainTexture = dress [index1];
+			int dressIndex = Random.Range (0, dress.Length);
+			dress_.renderer.material.mainTexture = dress [dressIndex];
 	
 			GameProperties.dress = dress_.renderer.material.mainTexture;
 
-			int index2 = Random.Range (0, hair.Length);
-			hair_.renderer.material.mainTexture = hair [index2];
+			int hairIndex = Random.Range (0, hair.Length);
+			hair_.renderer.material.mainTexture = hair [hairIndex];
 		
 			GameProperties.hair = hair_.renderer.material.mainTexture;
 
@@ -77,26 +77,26 @@ public class Character : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{	
-		milli += Time.deltaTime;
+		tickTime += Time.deltaTime;
 
-		// sec counts 0.1 s ticks: eyes half-close at 2.2 s, close at 2.3 s, reopen by 2.6 s, and
-		// the cycle restarts at 2.8 s. eye needs at least three textures.
-		if (milli >= 0.1f) {
-			milli = 0;
-			sec ++;
+		// blinkTicks counts 0.1 s ticks: eyes half-close at 2.2 s, close at 2.3 s, reopen by 2.6 s,
+		// and the cycle restarts at 2.8 s. eye needs at least three textures.
+		if (tickTime >= 0.1f) {
+			tickTime = 0;
+			blinkTicks ++;
 					        
-			if (sec >= 22 && sec < 23) {
+			if (blinkTicks >= 22 && blinkTicks < 23) {
 				eye_.renderer.material.mainTexture = eye [1];
-			} else if (sec >= 23 && sec < 24) {
+			} else if (blinkTicks >= 23 && blinkTicks < 24) {
 				eye_.renderer.material.mainTexture = eye [2];
 							
-			} else if (sec >= 25 && sec < 26) {
+			} else if (blinkTicks >= 25 && blinkTicks < 26) {
 				eye_.renderer.material.mainTexture = eye [1];
 							
-			} else if (sec >= 26 && sec < 27) {
+			} else if (blinkTicks >= 26 && blinkTicks < 27) {
 				eye_.renderer.material.mainTexture = eye [0];
-			} else if (sec >= 28) {
-				sec = 0;
+			} else if (blinkTicks >= 28) {
+				blinkTicks = 0;
 			}
 		}
 	}
