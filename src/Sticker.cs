@@ -26,7 +26,7 @@ public static class Sticker
 
 		foreach( PooledGameObject pooledGameObject in removeList)
 		{
-			pooledGameObject.gameObject.GetComponent<PooledGameObject>().ReturnToPool();
+			pooledGameObject.ReturnToPool();
 		}
 	}
 
@@ -113,7 +113,7 @@ public static class Sticker
 			// check if this child has a child with a sticker, append the sticker node onto stickerlist
 			if(SaveStickersRecursive(xmlDoc, stickerListNode, child))
 			{
-				foundAny = true;;
+				foundAny = true;
 			}
 		}
 		return foundAny;
