@@ -48,7 +48,7 @@ public class MusicManager : MonoBehaviour
             }
             else
             {
-                musicAudio = (AudioSource)gameObject.AddComponent("AudioSource");;
+                musicAudio = (AudioSource)gameObject.AddComponent("AudioSource");
                 musicAudio.volume = volumeLevel;
                 musicAudio.loop = true;
             }
