@@ -14,8 +14,7 @@ public class LoadWithIndicator : MonoBehaviour
         {
             GameObject newIndicator = new GameObject();
             newIndicator.name = "LoadWithIndicatorInstance";
-            newIndicator.AddComponent<LoadWithIndicator>();
-            instance = newIndicator.GetComponent<LoadWithIndicator>();
+            instance = newIndicator.AddComponent<LoadWithIndicator>();
             DontDestroyOnLoad(newIndicator);
         }
         instance.StartCoroutine(LoadThread(levelName));
