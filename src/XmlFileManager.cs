@@ -37,7 +37,7 @@ public class XmlFileManager : MonoBehaviour
 	{
 		// Counts the elements named prefix + nodeName.
 		var descendents = xmldoc.Descendants(prefix + nodeName);
-		return descendents.Count<XElement>();
+		return descendents.Count();
 	}
 	
 	// return a nodeName inner value that's passed in via a string xmlDoc
@@ -45,8 +45,7 @@ public class XmlFileManager : MonoBehaviour
 	{
 		var descendents = xmldoc.Descendants(prefix + nodeName);
 		// Throws if nodeIndex is past the number of matching elements.
-		string s = WrapText(descendents.ElementAt<XElement>(nodeIndex).Value, WrapTextLength);	// long lines need to be wrapped
-		return s;
+		return WrapText(descendents.ElementAt(nodeIndex).Value, WrapTextLength);	// long lines need to be wrapped
 	}
 	
 	public static string WrapText(string sentence, int maxLength=10)
@@ -102,7 +101,7 @@ public class XmlFileManager : MonoBehaviour
 	{
 		XmlNode node = xmlDoc.CreateNode(XmlNodeType.Element, nodeName, string.Empty);
 		// The format is "x y z" with single spaces. Example: (1.5, 0, -2) becomes "1.5 0 -2".
-		node.InnerText = "" + vector.x.ToString()  + " " + vector.y.ToString()  + " " + vector.z.ToString();
+		node.InnerText = vector.x.ToString()  + " " + vector.y.ToString()  + " " + vector.z.ToString();
 		return node;
 	}
 }
