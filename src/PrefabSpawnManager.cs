@@ -173,7 +173,7 @@ public class PrefabSpawnManager : MonoBehaviour
                 randomArray[i] = i % gameObjectArray.Length;
             }
             
-            RandomizeArray<int>(randomArray);
+            RandomizeArray(randomArray);
         }
 
         // loop through and decide which spawnable object to spawn by which method,
@@ -216,7 +216,7 @@ public class PrefabSpawnManager : MonoBehaviour
 
         // Runs at the end of every spawn, so the static list includes all managers that exist by
         // then.
-        spawnManagerArray = (PrefabSpawnManager[])PrefabSpawnManager.FindObjectsOfType(typeof(PrefabSpawnManager));
+        spawnManagerArray = FindObjectsOfType<PrefabSpawnManager>();
     }
     
     void Start()
