@@ -6,7 +6,7 @@ public class CameraHelper : MonoBehaviour
 	//fit the target length horizontally in it's view.
 	public static float GetDistanceToFitLength (float fov, float length)
 	{
-		float aspect = ((float)Screen.width / (float)Screen.height) * 1f;//1f == adjust aspect ratio for account for resolution
+		float aspect = ((float)Screen.width / Screen.height) * 1f;//1f == adjust aspect ratio for account for resolution
 		float halfVerticalFov = fov / 2;
 		// Distance at which the field of view spans length: half the length divided by the tangent
 		// of half the angle; dividing by aspect then fits it horizontally.
