@@ -72,7 +72,7 @@ public class CameraFade : MonoBehaviour {
 				hasFinishedFade = true;
 			} else {
 				//Change the shade
-				SetScreenOverlayColor (instance.currentScreenOverlayColor + instance.deltaColor * Time.deltaTime);
+				SetScreenOverlayColor (instance.currentScreenOverlayColor + frameColorChange);
 			}
 			
 			
